@@ -1,0 +1,161 @@
+using System;
+using System.Diagnostics;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Common;
+namespace Common.ffmpeg {
+    /// <summary>
+    /// 从视频中提取音频
+    /// </summary>
+    public class GenMp3File {
+        public bool isComplete;     //是否完成
+        public bool isError;        //是否报错
+        public string errStr;       //错误信息
+        public string progressStr;  //进度
+        public float progress;      //进度
+        private readonly string _fromFilePath;  //视频文件地址
+        private readonly string _saveFilePath;  //音频文件保存地址
+        private readonly string _ffmpegFilePath;  //ffmpeg.exe文件地址
+        private long _videoTimeCount;      //视频总时长
+        private readonly Process _readerLogProcess;
+
+        #region "ffmpeg提取视频音频------------------------------"
+        /// <summary>
+        /// ffmpeg提取视频音频
+        /// </summary>
+        /// <param name="fromFilePath">视频文件</param>
+        /// <param name="saveFilePath">保存文件地址</param>
+        public GenMp3File(string fromFilePath, string saveFilePath) {
+        errStr = "";
+        progressStr = "";    //进度
+
+        _ffmpegFilePath = PublicConfig.FFMPEGFilePath;   //ffmpeg.exe文件地址
+
+        _readerLogProcess = new Process();
+        //视频文件地址
+        _fromFilePath = fromFilePath;
+        //文件保存地址
+        _saveFilePath = saveFilePath;
+
+        }
+    
+        //开始执行提取任务
+        public void Start() {
+            Thread readerLogThr = new Thread(GenMp3FileHandle);
+            readerLogThr.IsBackground = true;
+            readerLogThr.Start();
+        }
+        //提取视频音频线程
+        private void GenMp3FileHandle() {
+        long totalSize = 0;
+
+        bool isPass = false;
+
+        NewC.CheckDownloadDir(_saveFilePath);
+        try {
+            _readerLogProcess.StartInfo.FileName = _ffmpegFilePath;
+
+            _readerLogProcess.StartInfo.Arguments = " -i \"" + _fromFilePath + "\" -vn -acodec copy  -f mp3  \"" + _saveFilePath + "\"";
+            _readerLogProcess.StartInfo.UseShellExecute = false;
+            _readerLogProcess.StartInfo.CreateNoWindow = true;
+            _readerLogProcess.StartInfo.RedirectStandardError = true;
+            _readerLogProcess.Start();
+
+            //读取ffmpeg输出日志
+            Thread readerLogThr = new Thread(ReadErrorLog);
+            readerLogThr.IsBackground = true;
+            readerLogThr.Start();
+
+            _readerLogProcess.WaitForExit();
+            _readerLogProcess.Close();
+
+            totalSize = 0;
+            isPass = CheckOutputFile(out totalSize);
+            if (!isPass) {
+                errStr = Language.GetMsg("50138").Replace("{0}", _videoTimeCount.ToString()).Replace("{1}", totalSize.ToString());
+                isError = true;
+                isComplete = true;
+            } else {
+                progress = 100;
+                isComplete = true; //正常完成
+            }
+        } catch (Exception ex) {
+            isError = true;
+            isComplete = true;
+            errStr = ex.Message.ToString();
+        }
+        }
+
+        //读取ffmpeg输出日志，计算进度
+        private void ReadErrorLog() {
+            bool isReadLine = false;
+            MatchCollection mc = null;
+            long timeCount = 0;
+
+            while (!isComplete) {
+                try {
+                    string OutStr = _readerLogProcess.StandardError.ReadLine();
+                    mc = Regex.Matches(OutStr.ToLower(), "Duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
+                    isReadLine = mc.Count > 0;
+                    if (isReadLine) {
+                        _videoTimeCount = GetTime(mc[0].Groups[1].Value);
+                    }
+                    mc = Regex.Matches(OutStr.ToLower(), "time=(\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
+                    if (mc.Count > 0) {
+                        timeCount = GetTime(mc[0].Groups[2].Value);
+                        progress = ((float)timeCount / (float)_videoTimeCount) * 100;
+                        progressStr = string.Format("0:{0} 1:{1} {2}%", timeCount, _videoTimeCount, progress);
+                    }
+                } catch {
+                }
+                Thread.Sleep(10);
+            }
+        }
+
+        //检查生成的音频时长是否达到视频时长的70%
+        private bool CheckOutputFile(out long timeCount) {
+            timeCount = GetVideoTimeCount();
+            if (timeCount <= 0 || _videoTimeCount <= 0) {
+                return true;
+            }
+            return ((float)timeCount / (float)_videoTimeCount) * 100 >= 70;
+        }
+
+        #endregion
+
+
+        #region "获取生成的音频文件总时长 -------------------------------------"
+        /// <summary>
+        ///  获取生成的音频文件总时长
+        /// </summary>
+        private long GetVideoTimeCount() {
+        string duration = null;
+        MatchCollection mc = null;
+
+        try {
+            _readerLogProcess.StartInfo.FileName = _ffmpegFilePath;
+            _readerLogProcess.StartInfo.Arguments = " -i \"" + _saveFilePath + "\"";
+            _readerLogProcess.StartInfo.UseShellExecute = false;
+            _readerLogProcess.StartInfo.CreateNoWindow = true;
+            _readerLogProcess.StartInfo.RedirectStandardError = true;
+            _readerLogProcess.Start();
+            _readerLogProcess.WaitForExit();
+            duration = _readerLogProcess.StandardError.ReadToEnd();
+            mc = Regex.Matches(duration.ToLower(), "Duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
+            if (mc.Count > 0) {
+            return GetTime(mc[0].Groups[1].Value);
+            }
+
+            return 0;
+        } catch {
+            return 0;
+        }
+        }
+        #endregion
+        private long GetTime(string str) {
+        DateTime dide = Convert.ToDateTime(str);
+        long dideTimeLong = NewC.ConvertDateTimeInt(dide.AddHours(8));
+        return dideTimeLong;
+        }
+    }
+}
