@@ -1,12 +1,7 @@
 namespace Common
 {
     using Common;
-    using Common.Network;
     using Common.Utils;
-    using Common.Utils.Web;
-    using Common.Utils.Web.Analysis;
-    using Common.Utils.Web.Http;
-    using Common.Utils.Web.Http.Protocol.Socket;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -47,6 +42,8 @@ namespace Common
         private static string _FFMPEGFileMD5;
         public static readonly string FFMPEGFileMD5Url;
         public static readonly string Danmu2AssFilePath;
+        public static string Play_TimeStampOrg;
+        public static string Play_TimeStampOrgConfig;
         public static readonly string IronPythonModules;
         public static readonly string MicrosoftDynamic;
         public static readonly string MicrosoftScriptingAspNet;
@@ -214,6 +211,8 @@ namespace Common
             _FFMPEGFileMD5 = string.Empty;
             FFMPEGFileMD5Url = "" + RandomMinute;
             Danmu2AssFilePath= OrderExeDir + "Danmu2Ass.py";
+            Play_TimeStampOrg = "\"";
+            Play_TimeStampOrgConfig = "\"";
             IronPythonModules = OrderExeDir + "IronPython.Modules.dll";
             MicrosoftDynamic = OrderExeDir + "Microsoft.Dynamic.dll";
             MicrosoftScriptingAspNet = OrderExeDir + "Microsoft.Scripting.AspNet.dll";

@@ -1,0 +1,9 @@
+namespace Mode
+{
+    /// <summary>
+    /// 登录用户的信息
+    /// </summary>
+    public class BiliUserInfo
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Mode
+{
+    /// <summary>
+    /// 下载列表中的一项
+    /// </summary>
+    public class JJDownInfo
+    {
+        public BiliPInfo Pinfo { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Common.Utils
+{
+    public static class Aes
+    {
+        /// <summary>
+        ///     AES加密，密钥为 NewC 固定密钥的 MD5
+        /// </summary>
+        /// <param name="original">原始文本字符串</param>
+        /// <returns>加密后的 Base64 字符串</returns>
+        public static string Encrypt_AES(string original)
+        {
+            using (var aes = new AesCryptoServiceProvider { Key = NewC.MakeMD5(Encoding.UTF8.GetBytes("ProgramPowerByWelsato")), Mode = CipherMode.ECB })
+            {
+                var src = Encoding.UTF8.GetBytes(original);
+                return Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(src, 0, src.Length));
+            }
+        }
+    }
+}
