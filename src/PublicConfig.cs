@@ -203,7 +203,7 @@ namespace Common
             UpdateBatFilePath = Application.StartupPath + "\\update.bat";
             DownloadUrlStart = "";
             AutoUpInfo = "https://gitee.com/garnenia/FlvCatchSaver/releases/download/config/UpdateLog.json?" + RandomMinute;
-            FFMPEGFilePath = OrderExeDir + "";
+            FFMPEGFilePath = OrderExeDir + "ffmpeg.exe";
             FFMPEGAutoUpdate = OrderExeDir + "FFMPEGAutoUpdate.py";
             FFMPEGUpdateUrlPath = "https://gitee.com/garnenia/FlvCatchSaver/releases/download/config/fileVersion.config?" + RandomMinute;
             UnzipFilePath = Application.StartupPath + "\\7z.exe";

@@ -40,7 +40,7 @@ namespace Common.ffmpeg
             try
             {
                 process.StartInfo.FileName = ffmpegFile;
-                process.StartInfo.Arguments = string.Concat(new string[] { "ffmpeg ", "\"" + fromFile + "\"", " -c copy ", "\"" + outFilePath + "\"", " -y" });
+                process.StartInfo.Arguments = string.Concat(new string[] { "-i ", "\"" + fromFile + "\"", " -c copy ", "\"" + outFilePath + "\"", " -y" });
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.CreateNoWindow = true;
                 process.StartInfo.RedirectStandardError = true;
@@ -66,15 +66,15 @@ namespace Common.ffmpeg
                     string output = process.StandardError.ReadLine();
                     if (output != null)
                     {
-                        MatchCollection matchs = Regex.Matches(output.ToLower(), @"\s*|\t|\r|\n");
+                        MatchCollection matchs = Regex.Matches(output.ToLower(), @"duration: (\d{2}:\d{2}:\d{2}\.\d{2})");
                         if (matchs.Count > 0)
                         {
                             totaltime = ToDateTimeTime(matchs[0].Groups[1].Value);
                         }
-                        matchs = Regex.Matches(output.ToLower(), "time=");
+                        matchs = Regex.Matches(output.ToLower(), @"time=(\d{2}:\d{2}:\d{2}\.\d{2})");
                         if (matchs.Count > 0)
                         {
-                            long currentTime = ToDateTimeTime(matchs[0].Groups[2].Value);
+                            long currentTime = ToDateTimeTime(matchs[0].Groups[1].Value);
                             progress = (float)currentTime / (float)totaltime * 100;
                             progressStr = string.Format("{0}/{1}({2})", currentTime, totaltime, progress);
                             if (matchs[0].ToString().Contains("duration:"))

@@ -126,7 +126,7 @@ namespace Common.ffmpeg
                     if (mc2.Count > 0)
                     {
                         // 已经下载的进度
-                        _lastProgress = TimeToSeconds(mc2[0].Groups[2].Value);
+                        _lastProgress = TimeToSeconds(mc2[0].Groups[1].Value);
                         this.progress = (float)(_lastProgress) / (float)tmpDuration * 100f;
 
                         progressStr = string.Format("耗时:{0}/总时间:{1}进度:{2}", _lastProgress, tmpDuration, progress);

@@ -95,14 +95,14 @@ namespace Common.ffmpeg {
             while (!isComplete) {
                 try {
                     string OutStr = _readerLogProcess.StandardError.ReadLine();
-                    mc = Regex.Matches(OutStr.ToLower(), "Duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
+                    mc = Regex.Matches(OutStr.ToLower(), "duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
                     isReadLine = mc.Count > 0;
                     if (isReadLine) {
                         _videoTimeCount = GetTime(mc[0].Groups[1].Value);
                     }
                     mc = Regex.Matches(OutStr.ToLower(), "time=(\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
                     if (mc.Count > 0) {
-                        timeCount = GetTime(mc[0].Groups[2].Value);
+                        timeCount = GetTime(mc[0].Groups[1].Value);
                         progress = ((float)timeCount / (float)_videoTimeCount) * 100;
                         progressStr = string.Format("0:{0} 1:{1} {2}%", timeCount, _videoTimeCount, progress);
                     }
@@ -141,7 +141,7 @@ namespace Common.ffmpeg {
             _readerLogProcess.Start();
             _readerLogProcess.WaitForExit();
             duration = _readerLogProcess.StandardError.ReadToEnd();
-            mc = Regex.Matches(duration.ToLower(), "Duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
+            mc = Regex.Matches(duration.ToLower(), "duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
             if (mc.Count > 0) {
             return GetTime(mc[0].Groups[1].Value);
             }
@@ -153,7 +153,7 @@ namespace Common.ffmpeg {
         }
         #endregion
         private long GetTime(string str) {
-        DateTime dide = Convert.ToDateTime(str);
+        DateTime dide = Convert.ToDateTime("1970-01-01 " + str);
         long dideTimeLong = NewC.ConvertDateTimeInt(dide.AddHours(8));
         return dideTimeLong;
         }

@@ -168,7 +168,7 @@ namespace Common.ffmpeg
                 try
                 {
                     string txt = process.StandardError.ReadLine();
-                    MatchCollection mc = Regex.Matches(txt.ToLower(), "time=[0-9:.]+");
+                    MatchCollection mc = Regex.Matches(txt.ToLower(), @"size=\s*(\d+)k");
                     if (mc.Count == 0)
                     {
                         mc = Regex.Matches(txt.ToLower(), "time=");

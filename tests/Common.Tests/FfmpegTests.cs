@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.IO;
+using Common.ffmpeg;
+using Xunit;
+
+namespace Common.Tests
+{
+    public class FfmpegTests
+    {
+        private const string Picture = "-f lavfi -i testsrc=d=3:s=160x120:r=10";
+        private const string Tone = "-f lavfi -i sine=d=3";
+
+        private static string H264Aac(string path) => Support.MakeMedia(path, Picture + " " + Tone + " -c:v libx264 -c:a aac");
+
+        [Fact]
+        public void Cffmpeg_FormatMp4_ReencodesTheFileInPlace()
+        {
+            string file = Support.MakeMedia(Path.Combine(Support.NewDir(), "in.mp4"), Picture + " " + Tone + " -c:v mpeg4 -c:a libmp3lame");
+
+            Cffmpeg.FormatMp4(file);
+
+            Assert.Equal(new[] { "h264", "aac" }, Support.Codecs(file));
+        }
+
+        [Fact]
+        public void FlvToMp4_MakesTheMp4AndRemovesTheFlv()
+        {
+            string dir = Support.NewDir();
+            string flv = H264Aac(Path.Combine(dir, "video.flv"));
+
+            var job = new FlvToMp4(flv);
+            job.Start();
+            Support.WaitFor(() => job.isExit);
+
+            Assert.False(File.Exists(flv));
+            Assert.Equal(new[] { "h264", "aac" }, Support.Codecs(Path.Combine(dir, "video.mp4")));
+        }
+
+        [Fact]
+        public void FormatMp4_LeavesAPlayableFileAndNoTmp()
+        {
+            string file = H264Aac(Path.Combine(Support.NewDir(), "video.mp4"));
+
+            var job = new FormatMp4(file);
+            job.Start();
+            Support.WaitFor(() => job.isComplete);
+
+            Assert.False(job.isError, job.errStr);
+            Assert.False(File.Exists(file + "_tmp"));
+            Assert.InRange(Support.Duration(file), 2.5, 3.5);
+        }
+
+        [Fact]
+        public void GenMp3File_ExtractsTheAudio()
+        {
+            string dir = Support.NewDir();
+            string flv = Support.MakeMedia(Path.Combine(dir, "video.flv"), Picture + " " + Tone + " -c:v libx264 -c:a libmp3lame");
+            string mp3 = Path.Combine(dir, "audio.mp3");
+
+            var job = new GenMp3File(flv, mp3);
+            job.Start();
+            Support.WaitFor(() => job.isComplete);
+
+            Assert.False(job.isError, job.errStr);
+            Assert.Equal(new[] { "mp3" }, Support.Codecs(mp3));
+            Assert.InRange(Support.Duration(mp3), 2.5, 3.5);
+        }
+
+        [Fact]
+        public void MergeVideo_JoinsPartsAndMuxesVideoWithAudio()
+        {
+            string dir = Support.NewDir();
+            var parts = new List<string> { H264Aac(Path.Combine(dir, "part1.mp4")), H264Aac(Path.Combine(dir, "part2.mp4")) };
+            string joined = Path.Combine(dir, "joined.mp4");
+
+            var join = new MergeVideo(parts, joined);
+            join.Start();
+            Support.WaitFor(() => join.isExit);
+
+            Assert.False(join.isError, join.errStr);
+            Assert.InRange(Support.Duration(joined), 5.5, 6.5);
+            Assert.All(parts, part => Assert.False(File.Exists(part)));
+
+            var streams = new List<string>
+            {
+                Support.MakeMedia(Path.Combine(dir, "video.mp4"), Picture + " -c:v libx264"),
+                Support.MakeMedia(Path.Combine(dir, "audio.m4a"), Tone + " -c:a aac")
+            };
+            string muxed = Path.Combine(dir, "muxed.mp4");
+
+            var mux = new MergeVideo(streams, muxed, true);
+            mux.Start();
+            Support.WaitFor(() => mux.isExit);
+
+            Assert.Equal(new[] { "h264", "aac" }, Support.Codecs(muxed));
+        }
+    }
+}
