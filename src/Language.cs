@@ -50,7 +50,6 @@ namespace Common
                 {
                     LoadLanguagePack();
                 }
-                ConfigurationManager.AppSettings[GetString(268)] = GetString(298);
                 if (Language_Dictionary.ContainsKey(PublicConfig.Language))
                 {
                     if (Language_Dictionary[PublicConfig.Language].ContainsKey(Key))
@@ -59,12 +58,12 @@ namespace Common
                     }
                     else
                     {                          
-                        v = Language_Dictionary[ConfigurationManager.AppSettings[GetString(268)]][Key].Replace(GetString(312), GetString(324));
+                        v = Language_Dictionary[GetString(298)][Key].Replace(GetString(312), GetString(324));
                     }
                 }
                 else
                 {
-                    v = Language_Dictionary[ConfigurationManager.AppSettings[GetString(268)]][Key].Replace(GetString(312), GetString(324));
+                    v = Language_Dictionary[GetString(298)][Key].Replace(GetString(312), GetString(324));
                 }
             }
             catch

@@ -190,7 +190,7 @@ namespace Common
             LanguageSaveFile = LanguageDir + "language";
             LogDir = Application.StartupPath + "\\logs\\";
             Debug = File.Exists(Application.StartupPath + "\\repair");
-            ShowLog = File.Exists(Application.StartupPath + "showlog");
+            ShowLog = File.Exists(Application.StartupPath + "\\showlog");
             HttpProt = ( Environment.OSVersion.Version.Major < 6 ) ? "http://" : "https://";
             DownloadDir = Application.StartupPath + "\\Download\\";
             TempDir = Application.StartupPath + "";
@@ -264,7 +264,7 @@ namespace Common
             BilibiliIsLogin = false;
             AppID = "YOUR_APP_ID";
             SK = "YOUR_APP_SECRET";
-            DownInfoPath = ConfigDir + "";
+            DownInfoPath = ConfigDir + "DownListInfo.json";
             DownInfoPathBak = ConfigDir + "DownInfo.json";
             AudioFormat = "flac";
             ExtractAudioFilePath = Application.StartupPath + "\\ExtractAudio\\";

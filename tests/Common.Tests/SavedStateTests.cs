@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Mode;
+using Xunit;
+
+namespace Common.Tests
+{
+    public class SavedStateTests
+    {
+        public SavedStateTests()
+        {
+            Directory.CreateDirectory(PublicConfig.ConfigDir);
+        }
+
+        private static JJDownInfo Item(int av, double p) => new JJDownInfo { Pinfo = new BiliPInfo { Av = av, P = p, Name = "n" + av } };
+
+        private static List<JJDownInfo> Saved() =>
+            JsonToDictionary.JsonToObject<List<JJDownInfo>>(File.ReadAllText(PublicConfig.DownInfoPath, Encoding.UTF8));
+
+        [Fact]
+        public void DownListInfo_KeepsTheListInItsFile()
+        {
+            File.Delete(PublicConfig.DownInfoPath);
+            DownListInfo.Start = true;
+            var first = Item(1, 1);
+            DownListInfo.Set(first);
+            DownListInfo.Set(Item(2, 1));
+            var newer = Item(1, 1);
+            DownListInfo.Set(newer);
+
+            Assert.Equal(2, DownListInfo.DownListInfoList.Count);
+            Assert.Same(newer, DownListInfo.DownListInfoList[0]);
+            var saved = Saved();
+            Assert.Equal(new[] { 1, 2 }, saved.ConvertAll(o => o.Pinfo.Av));
+
+            DownListInfo.Del(Item(2, 1));
+            Assert.Equal(1, Assert.Single(Saved()).Pinfo.Av);
+
+            DownListInfo.Start = false;
+            DownListInfo.Set(Item(3, 1));
+            DownListInfo.Del(Item(1, 1));
+            Assert.Single(DownListInfo.DownListInfoList);
+            Assert.Equal(1, Assert.Single(Saved()).Pinfo.Av);
+        }
+
+        [Fact]
+        public void History_IsSavedAndDeleted()
+        {
+            History.AddHistory(170001, "av", "page one");
+
+            var values = JsonToDictionary.JsonToObject<Dictionary<string, string>>(File.ReadAllText(PublicConfig.HistoryPath));
+            var keys = JsonToDictionary.JsonToObject<List<string>>(File.ReadAllText(PublicConfig.HistoryListPath));
+            string key = keys[0];
+            Assert.Equal("page one", values[key]);
+
+            History.DeleteHistory(key);
+            Assert.Equal("{}", File.ReadAllText(PublicConfig.HistoryPath));
+            Assert.Equal("[]", File.ReadAllText(PublicConfig.HistoryListPath));
+
+            History.AddHistory(170002, "av", "page two");
+            History.DeleteAllHistory();
+            Assert.Equal("{}", File.ReadAllText(PublicConfig.HistoryPath));
+            Assert.Equal("[]", File.ReadAllText(PublicConfig.HistoryListPath));
+        }
+
+        [Fact]
+        public void Language_GivesTheFallbackPacksTextAndNothingForAnUnknownKey()
+        {
+            Assert.Equal(lang.Zh_cn.Default["50138"], Language.GetMsg("50138"));
+            Assert.Equal("", Language.GetMsg("no-such-key"));
+        }
+    }
+}
