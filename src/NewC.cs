@@ -274,7 +274,7 @@ namespace Common
                 var myFile = FileVersionInfo.GetVersionInfo(FilePath);
 
                 sVer = $"{myFile.FileMajorPart}.{myFile.FileMinorPart}";
-                return (Convert.ToInt32(sVer));
+                return (Convert.ToInt32(sVer.Replace(".", "")));
             }
             catch
             {
@@ -460,7 +460,7 @@ namespace Common
         /// <returns></returns>
         public static string ToGB2312(string str)
         {
-            var regex = new Regex(@"(&#\d{5})", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            var regex = new Regex(@"&#x([0-9a-f]{2})([0-9a-f]{2});", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             var matchs = regex.Matches(str);
             byte[] sTop = {0, 0};
             foreach (Match match in matchs)
@@ -1089,7 +1089,7 @@ namespace Common
         /// <returns></returns>
         public static bool IsWinXPSystem()
         {
-            return true;
+            return Environment.OSVersion.Version.Major < 6;
         }
 
         #endregion
