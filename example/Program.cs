@@ -25,10 +25,15 @@ namespace Example
             string mp3 = Path.ChangeExtension(video, ".mp3");
             var job = new GenMp3File(video, mp3);
             job.Start();
+            string shown = "";
             while (!job.isComplete)
             {
-                Console.WriteLine("progress: " + job.progressStr);
-                Thread.Sleep(200);
+                if (job.progressStr != shown)
+                {
+                    shown = job.progressStr;
+                    Console.WriteLine("progress: " + shown);
+                }
+                Thread.Sleep(50);
             }
             Console.WriteLine(job.isError ? "error: " + job.errStr : "mp3:  " + mp3);
             return job.isError ? 1 : 0;
