@@ -13,6 +13,15 @@ namespace Common.Tests
         private static string H264Aac(string path) => Support.MakeMedia(path, Picture + " " + Tone + " -c:v libx264 -c:a aac");
 
         [Fact]
+        public void FfmpegIsReady_ComparesTheProgramWithItsMd5()
+        {
+            PublicConfig.FFMPEGFileMD5 = NewC.GetMD5HashFromFile(PublicConfig.FFMPEGFilePath);
+            Assert.True(NewC.FfmpegIsReady());
+            PublicConfig.FFMPEGFileMD5 = "00000000000000000000000000000000";
+            Assert.False(NewC.FfmpegIsReady());
+        }
+
+        [Fact]
         public void Cffmpeg_FormatMp4_ReencodesTheFileInPlace()
         {
             string file = Support.MakeMedia(Path.Combine(Support.NewDir(), "in.mp4"), Picture + " " + Tone + " -c:v mpeg4 -c:a libmp3lame");
