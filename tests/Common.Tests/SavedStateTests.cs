@@ -23,16 +23,14 @@ namespace Common.Tests
         {
             File.Delete(PublicConfig.DownInfoPath);
             DownListInfo.Start = true;
-            var first = Item(1, 1);
-            DownListInfo.Set(first);
+            DownListInfo.Set(Item(1, 1));
             DownListInfo.Set(Item(2, 1));
             var newer = Item(1, 1);
             DownListInfo.Set(newer);
 
             Assert.Equal(2, DownListInfo.DownListInfoList.Count);
             Assert.Same(newer, DownListInfo.DownListInfoList[0]);
-            var saved = Saved();
-            Assert.Equal(new[] { 1, 2 }, saved.ConvertAll(o => o.Pinfo.Av));
+            Assert.Equal(new[] { 1, 2 }, Saved().ConvertAll(o => o.Pinfo.Av));
 
             DownListInfo.Del(Item(2, 1));
             Assert.Equal(1, Assert.Single(Saved()).Pinfo.Av);
