@@ -147,7 +147,7 @@ namespace Common
                 try
                 {
                     if ( _BilibiliCookie == "" && File.Exists(BilibiliCookieFilePath) ) 
-                        _BilibiliCookie = File.ReadAllText(BilibiliCookieFilePath, Encoding.UTF8);
+                        _BilibiliCookie = Aes.Decrypt_AES(File.ReadAllText(BilibiliCookieFilePath, Encoding.UTF8));
                 }
                 catch { }
                 return _BilibiliCookie;

@@ -19,5 +19,19 @@ namespace Common.Utils
                 return Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(src, 0, src.Length));
             }
         }
+
+        /// <summary>
+        ///     AES解密，为 Encrypt_AES 的逆运算
+        /// </summary>
+        /// <param name="encrypted">加密后的 Base64 字符串</param>
+        /// <returns>原始文本字符串</returns>
+        public static string Decrypt_AES(string encrypted)
+        {
+            using (var aes = new AesCryptoServiceProvider { Key = NewC.MakeMD5(Encoding.UTF8.GetBytes("ProgramPowerByWelsato")), Mode = CipherMode.ECB })
+            {
+                var src = Convert.FromBase64String(encrypted);
+                return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(src, 0, src.Length));
+            }
+        }
     }
 }

@@ -31,6 +31,11 @@ namespace Common.Tests
             Assert.NotEqual(cookie, saved);
             Assert.DoesNotContain("abc123", saved);
             Assert.Equal(0, Convert.FromBase64String(saved).Length % 16);
+
+            // A later start: nothing is kept in memory, only the file is left.
+            PublicConfig.BilibiliCookie = "";
+            File.WriteAllText(PublicConfig.BilibiliCookieFilePath, saved, Encoding.UTF8);
+            Assert.Equal(cookie, PublicConfig.BilibiliCookie);
         }
     }
 }
