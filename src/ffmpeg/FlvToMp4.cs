@@ -117,7 +117,7 @@ namespace Common.ffmpeg
             long timespan;
             v = "1970-01-01 " + v;
             StartTime = Convert.ToDateTime(v);
-            timespan = Common.NewC.ConvertDateTimeInt(StartTime.AddHours(8));
+            timespan = Common.NewC.ConvertDateTimeInt(StartTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(StartTime)));
             return timespan;
         }
     }

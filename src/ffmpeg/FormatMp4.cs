@@ -176,7 +176,7 @@ namespace Common.ffmpeg
             timeStr = "1970-01-01 " + timeStr;
             // 从时间转化为时间
             DateTime dt = Convert.ToDateTime(timeStr);
-            return NewC.ConvertDateTimeInt(dt.AddHours(8));
+            return NewC.ConvertDateTimeInt(dt.Add(TimeZone.CurrentTimeZone.GetUtcOffset(dt)));
         }
     }
 }

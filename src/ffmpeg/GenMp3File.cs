@@ -154,7 +154,7 @@ namespace Common.ffmpeg {
         #endregion
         private long GetTime(string str) {
         DateTime dide = Convert.ToDateTime("1970-01-01 " + str);
-        long dideTimeLong = NewC.ConvertDateTimeInt(dide.AddHours(8));
+        long dideTimeLong = NewC.ConvertDateTimeInt(dide.Add(TimeZone.CurrentTimeZone.GetUtcOffset(dide)));
         return dideTimeLong;
         }
     }

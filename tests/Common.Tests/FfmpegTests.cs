@@ -1,5 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
 using Common.ffmpeg;
 using Xunit;
 
@@ -73,6 +78,68 @@ namespace Common.Tests
             Assert.False(job.isError, job.errStr);
             Assert.Equal(new[] { "mp3" }, Support.Codecs(mp3));
             Assert.InRange(Support.Duration(mp3), 2.5, 3.5);
+        }
+
+        /// <summary>
+        /// The readers take one log line each 10 ms, so the input is a named pipe that a thread fills
+        /// slowly with a 600 s flv; each case reads progressStr until its job ends.
+        /// </summary>
+        [Fact]
+        public void FlvToMp4AndGenMp3File_ReportTheProgressInSeconds()
+        {
+            string dir = Support.NewDir();
+            string flv = Support.MakeMedia(Path.Combine(dir, "long.flv"),
+                "-f lavfi -i testsrc=d=600:s=160x120:r=1 -f lavfi -i sine=d=600 -c:v libx264 -c:a libmp3lame -b:a 64k");
+
+            string piped = Feed(flv, Path.Combine(dir, "toMp4.flv"));
+            var toMp4 = new FlvToMp4(piped);
+            toMp4.Start();
+            AssertProgress(() => toMp4.progressStr, () => toMp4.isExit);
+
+            var toMp3 = new GenMp3File(Feed(flv, Path.Combine(dir, "toMp3.flv")), Path.Combine(dir, "audio.mp3"));
+            toMp3.Start();
+            AssertProgress(() => toMp3.progressStr, () => toMp3.isComplete);
+        }
+
+        private static string Feed(string file, string pipe)
+        {
+            Support.Run("mkfifo", "\"" + pipe + "\"");
+            new Thread(() =>
+            {
+                try
+                {
+                    byte[] data = File.ReadAllBytes(file);
+                    using (var stream = new FileStream(pipe, FileMode.Open, FileAccess.Write))
+                        for (int at = 0; at < data.Length; at += 65536)
+                        {
+                            stream.Write(data, at, Math.Min(65536, data.Length - at));
+                            stream.Flush();
+                            Thread.Sleep(40);
+                        }
+                }
+                catch (IOException) { }
+            }) { IsBackground = true }.Start();
+            return pipe;
+        }
+
+        private static void AssertProgress(Func<string> progressStr, Func<bool> done)
+        {
+            var seen = new List<string>();
+            Support.WaitFor(() =>
+            {
+                seen.Add(progressStr());
+                Thread.Sleep(20);
+                return done();
+            });
+            // Both forms end in: current seconds, total seconds, percent.
+            var figures = seen.Where(text => !string.IsNullOrEmpty(text))
+                .Select(text => Regex.Matches(text, @"[\d.]+").Cast<Match>()
+                    .Select(number => double.Parse(number.Value, CultureInfo.InvariantCulture)).ToArray())
+                .ToList();
+
+            Assert.NotEmpty(figures);
+            Assert.All(figures, figure => Assert.InRange(figure[figure.Length - 2], 600, 605));
+            Assert.Contains(figures, figure => figure.Last() > 0 && figure.Last() < 100);
         }
 
         [Fact]
