@@ -91,8 +91,7 @@ namespace Common.Tests
             string flv = Support.MakeMedia(Path.Combine(dir, "long.flv"),
                 "-f lavfi -i testsrc=d=600:s=160x120:r=1 -f lavfi -i sine=d=600 -c:v libx264 -c:a libmp3lame -b:a 64k");
 
-            string piped = Feed(flv, Path.Combine(dir, "toMp4.flv"));
-            var toMp4 = new FlvToMp4(piped);
+            var toMp4 = new FlvToMp4(Feed(flv, Path.Combine(dir, "toMp4.flv")));
             toMp4.Start();
             AssertProgress(() => toMp4.progressStr, () => toMp4.isExit);
 
