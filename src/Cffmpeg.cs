@@ -32,7 +32,13 @@ namespace Common
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 process2.Start();
                 process2.WaitForExit();
+                int exitCode = process2.ExitCode;
                 process2.Close();
+                // 转换失败时保留原文件
+                if (exitCode != 0)
+                {
+                    return;
+                }
                 Thread.Sleep(2000);
                 File.Delete(filePath);
                 Thread.Sleep(1000);

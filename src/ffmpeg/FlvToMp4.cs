@@ -49,6 +49,11 @@ namespace Common.ffmpeg
                 thread1.IsBackground = true;
                 thread1.Start();
                 process.WaitForExit();
+                // 转换失败时保留源文件
+                if (process.ExitCode != 0)
+                {
+                    IsErrShow = isFixFlvFile = isExit = true;
+                }
                 process.Close();
                 FixFlvFile();
             }

@@ -69,7 +69,7 @@ namespace Common.ffmpeg
                 _process.StartInfo.FileName = ffmpegFilePath;
                 _process.StartInfo.Arguments = string.Concat(new string[]
                 {
-                    " -y -fflags +discardcorrupt \"" ,// 允许丢帧 ，避免大部分的无效统计帧时间头
+                    " -y -fflags +discardcorrupt -i \"" ,// 允许丢帧 ，避免大部分的无效统计帧时间头
                     this.tmpPath , // _tmp 固有文件名
                     "\" -c copy \"",
                     this.fromPath,   // 输出文件
@@ -88,6 +88,11 @@ namespace Common.ffmpeg
 
 
                 _process.WaitForExit();
+                // 转换失败时删除不完整的输出文件，由changeFile恢复tmp
+                if (_process.ExitCode != 0 && File.Exists(this.tmpPath))
+                {
+                    File.Delete(this.fromPath);
+                }
                 _process.Close();
 
                 //下载完成后修改文件扩展名
@@ -95,6 +100,17 @@ namespace Common.ffmpeg
             }
             catch (Exception e)
             {
+                // 出错时若原文件不存在，把tmp的文件改回原文件名
+                try
+                {
+                    if (File.Exists(this.fromPath) == false)
+                    {
+                        File.Move(this.tmpPath, this.fromPath);
+                    }
+                }
+                catch
+                {
+                }
                 isComplete = isError = true;
                 this.errStr = e.Message;
             }

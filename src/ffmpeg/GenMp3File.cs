@@ -55,7 +55,7 @@ namespace Common.ffmpeg {
         try {
             _readerLogProcess.StartInfo.FileName = _ffmpegFilePath;
 
-            _readerLogProcess.StartInfo.Arguments = " -i \"" + _fromFilePath + "\" -vn -acodec copy  -f mp3  \"" + _saveFilePath + "\"";
+            _readerLogProcess.StartInfo.Arguments = " -i \"" + _fromFilePath + "\" -vn -acodec libmp3lame  -f mp3  \"" + _saveFilePath + "\"";
             _readerLogProcess.StartInfo.UseShellExecute = false;
             _readerLogProcess.StartInfo.CreateNoWindow = true;
             _readerLogProcess.StartInfo.RedirectStandardError = true;
@@ -67,10 +67,11 @@ namespace Common.ffmpeg {
             readerLogThr.Start();
 
             _readerLogProcess.WaitForExit();
+            bool isExitOk = _readerLogProcess.ExitCode == 0;    //ffmpeg是否正常退出
             _readerLogProcess.Close();
 
             totalSize = 0;
-            isPass = CheckOutputFile(out totalSize);
+            isPass = CheckOutputFile(out totalSize) && isExitOk;
             if (!isPass) {
                 errStr = Language.GetMsg("50138").Replace("{0}", _videoTimeCount.ToString()).Replace("{1}", totalSize.ToString());
                 isError = true;
@@ -133,14 +134,17 @@ namespace Common.ffmpeg {
         MatchCollection mc = null;
 
         try {
-            _readerLogProcess.StartInfo.FileName = _ffmpegFilePath;
-            _readerLogProcess.StartInfo.Arguments = " -i \"" + _saveFilePath + "\"";
-            _readerLogProcess.StartInfo.UseShellExecute = false;
-            _readerLogProcess.StartInfo.CreateNoWindow = true;
-            _readerLogProcess.StartInfo.RedirectStandardError = true;
-            _readerLogProcess.Start();
-            _readerLogProcess.WaitForExit();
-            duration = _readerLogProcess.StandardError.ReadToEnd();
+            //另起进程读取，避免与ReadErrorLog争读同一输出
+            using (Process probeProcess = new Process()) {
+            probeProcess.StartInfo.FileName = _ffmpegFilePath;
+            probeProcess.StartInfo.Arguments = " -i \"" + _saveFilePath + "\"";
+            probeProcess.StartInfo.UseShellExecute = false;
+            probeProcess.StartInfo.CreateNoWindow = true;
+            probeProcess.StartInfo.RedirectStandardError = true;
+            probeProcess.Start();
+            probeProcess.WaitForExit();
+            duration = probeProcess.StandardError.ReadToEnd();
+            }
             mc = Regex.Matches(duration.ToLower(), "duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
             if (mc.Count > 0) {
             return GetTime(mc[0].Groups[1].Value);

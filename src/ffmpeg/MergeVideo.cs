@@ -32,7 +32,7 @@ namespace Common.ffmpeg
         {
             fromFilePath = _fromFilePath;
             saveFilePath = _saveFilePath;
-            saveTmpFilePath = string.Concat(Path.GetDirectoryName(saveFilePath), PublicConfig.Random, ".mp4", Path.GetExtension(saveFilePath));
+            saveTmpFilePath = string.Concat(Path.GetDirectoryName(saveFilePath), "\\", PublicConfig.Random, ".mp4", Path.GetExtension(saveFilePath));
             length = _length;
         }
 
@@ -62,7 +62,7 @@ namespace Common.ffmpeg
             StringBuilder txt = new StringBuilder();
             foreach (string p in o)
             {
-                txt.Append("file '" + p + "'" + Environment.NewLine);
+                txt.Append("file '" + p.Replace("'", "'\\''") + "'" + Environment.NewLine);
             }
             return txt.ToString();
         }
@@ -101,7 +101,13 @@ namespace Common.ffmpeg
                 thread.IsBackground = true;
                 thread.Start();
                 process.WaitForExit();
+                int exitCode = process.ExitCode;
                 process.Close();
+                // ffmpeg出错时没有可用的输出文件
+                if (exitCode != 0)
+                {
+                    throw new Exception("ffmpeg exit code " + exitCode);
+                }
                 Finish();
             }
             catch (Exception ex)
@@ -204,11 +210,14 @@ namespace Common.ffmpeg
 
         private void Finish()
         {
-            if (isComplete)
+            lock (process)
             {
-                return;
+                if (isComplete)
+                {
+                    return;
+                }
+                isComplete = true;
             }
-            isComplete = true;
             while (true)
             {
                 try

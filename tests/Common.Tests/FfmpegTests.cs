@@ -34,6 +34,12 @@ namespace Common.Tests
             Cffmpeg.FormatMp4(file);
 
             Assert.Equal(new[] { "h264", "aac" }, Support.Codecs(file));
+
+            // ffmpeg fails on a file that is no video: the file stays.
+            string text = Path.Combine(Support.NewDir(), "notes.mp4");
+            File.WriteAllText(text, "not a video");
+            Cffmpeg.FormatMp4(text);
+            Assert.Equal("not a video", File.ReadAllText(text));
         }
 
         [Fact]
@@ -48,27 +54,62 @@ namespace Common.Tests
 
             Assert.False(File.Exists(flv));
             Assert.Equal(new[] { "h264", "aac" }, Support.Codecs(Path.Combine(dir, "video.mp4")));
+
+            string text = Path.Combine(dir, "notes.flv");
+            File.WriteAllText(text, "not a video");
+            var failed = new FlvToMp4(text);
+            failed.Start();
+            Support.WaitFor(() => failed.isExit);
+            Assert.Equal("not a video", File.ReadAllText(text));
         }
 
         [Fact]
-        public void FormatMp4_LeavesAPlayableFileAndNoTmp()
+        public void FormatMp4_RemuxesInPlaceAndKeepsTheFileWhenFfmpegFails()
         {
-            string file = H264Aac(Path.Combine(Support.NewDir(), "video.mp4"));
+            // An flv under an .mp4 name becomes a real mp4.
+            string file = Support.MakeMedia(Path.Combine(Support.NewDir(), "video.mp4"), Picture + " " + Tone + " -c:v libx264 -c:a aac -f flv");
 
-            var job = new FormatMp4(file);
-            job.Start();
-            Support.WaitFor(() => job.isComplete);
+            var job = RunFormatMp4(file);
 
             Assert.False(job.isError, job.errStr);
             Assert.False(File.Exists(file + "_tmp"));
+            Assert.StartsWith("mov,mp4", Support.Run("ffprobe", "-v error -show_entries format=format_name -of default=nw=1:nk=1 \"" + file + "\""));
             Assert.InRange(Support.Duration(file), 2.5, 3.5);
+
+            // mp4 cannot hold pcm audio: ffmpeg stops after making an empty output.
+            string pcm = Support.MakeMedia(Path.Combine(Support.NewDir(), "pcm.mp4"), Picture + " " + Tone + " -c:v libx264 -c:a pcm_s16le -f matroska");
+            long length = new FileInfo(pcm).Length;
+            RunFormatMp4(pcm);
+            Assert.Equal(length, new FileInfo(pcm).Length);
+            Assert.False(File.Exists(pcm + "_tmp"));
+
+            // Without ffmpeg the job fails and the file gets its name back.
+            string ffmpeg = PublicConfig.FFMPEGFilePath;
+            File.Move(ffmpeg, ffmpeg + ".away");
+            try
+            {
+                Assert.True(RunFormatMp4(pcm).isError);
+            }
+            finally
+            {
+                File.Move(ffmpeg + ".away", ffmpeg);
+            }
+            Assert.Equal(length, new FileInfo(pcm).Length);
+        }
+
+        private static FormatMp4 RunFormatMp4(string file)
+        {
+            var job = new FormatMp4(file);
+            job.Start();
+            Support.WaitFor(() => job.isComplete);
+            return job;
         }
 
         [Fact]
         public void GenMp3File_ExtractsTheAudio()
         {
             string dir = Support.NewDir();
-            string flv = Support.MakeMedia(Path.Combine(dir, "video.flv"), Picture + " " + Tone + " -c:v libx264 -c:a libmp3lame");
+            string flv = H264Aac(Path.Combine(dir, "video.flv"));
             string mp3 = Path.Combine(dir, "audio.mp3");
 
             var job = new GenMp3File(flv, mp3);
@@ -78,6 +119,13 @@ namespace Common.Tests
             Assert.False(job.isError, job.errStr);
             Assert.Equal(new[] { "mp3" }, Support.Codecs(mp3));
             Assert.InRange(Support.Duration(mp3), 2.5, 3.5);
+
+            // A video without sound gives no audio: that is an error.
+            string silent = Support.MakeMedia(Path.Combine(dir, "silent.mp4"), Picture + " -c:v libx264");
+            var none = new GenMp3File(silent, Path.Combine(dir, "none.mp3"));
+            none.Start();
+            Support.WaitFor(() => none.isComplete);
+            Assert.True(none.isError);
         }
 
         /// <summary>
@@ -168,6 +216,14 @@ namespace Common.Tests
             Support.WaitFor(() => mux.isExit);
 
             Assert.Equal(new[] { "h264", "aac" }, Support.Codecs(muxed));
+
+            // A part that is no video: the join fails instead of waiting for a file that never comes.
+            string text = Path.Combine(dir, "notes.mp4");
+            File.WriteAllText(text, "not a video");
+            var failed = new MergeVideo(new List<string> { text }, Path.Combine(dir, "failed.mp4"));
+            failed.Start();
+            Support.WaitFor(() => failed.isComplete);
+            Support.WaitFor(() => failed.isError, 5);
         }
     }
 }
