@@ -66,8 +66,8 @@ namespace Common
                 {
                     _DownListInfoList.Add(Info);
                 }
+                save();
             }
-            save();
         }
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void Del(Mode.JJDownInfo Info)

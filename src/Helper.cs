@@ -49,6 +49,7 @@ namespace Common
                 // Blocks the calling thread until the converter exits, so DownloadXmlFile returns
                 // only after conversion ends.
                 DanMaKu2AssPorc.WaitForExit();
+                DanMaKu2AssPorc.Close();
             }
             catch
             {

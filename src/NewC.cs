@@ -419,7 +419,7 @@ namespace Common
                     //获得远程文件流
                     using (var webRes = (HttpWebResponse) webRequest.GetResponse())
                     {
-                        using (var contentRaw = File.Open(filePath + ".bak", (File.Exists(filePath + ".bak") ? FileMode.Append : FileMode.Create)))
+                        using (var contentRaw = File.Open(filePath + ".bak", FileMode.Create))
                         {
                             reader = webRes.GetResponseStream();
 
@@ -1029,6 +1029,9 @@ namespace Common
 
         #region GetImage
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         ///     将Bitmap实例转换为ImageSource
         /// </summary>
@@ -1042,6 +1045,7 @@ namespace Common
                 ImageSource wpfBitmap = Imaging.CreateBitmapSourceFromHBitmap(
                     hBitmap, IntPtr.Zero, Int32Rect.Empty,
                     BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hBitmap);
                 return wpfBitmap;
             }
             catch
@@ -1065,6 +1069,7 @@ namespace Common
                 imageSource = Imaging.CreateBitmapSourceFromHBitmap(
                     hBitmap, IntPtr.Zero, Int32Rect.Empty,
                     BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hBitmap);
             }
             if (delFile)
             {
@@ -1265,11 +1270,14 @@ namespace Common
                     }
 
                     bitmap.Save(fileName);
+                    bitmap.Dispose();
                 }
                 else
                 {
                     img.Save(fileName);
                 }
+                img.Dispose();
+                ms.Dispose();
             }
             return fileName;
         }
@@ -1375,7 +1383,7 @@ namespace Common
                 try
                 {
                     localReg.SetValue(appName, 9999);
-                    regCu.Close();
+                    localReg.Close();
                 }
                 catch (Exception ex)
                 {

@@ -61,6 +61,9 @@ namespace Common.Tests
             }))
             {
                 string file = Path.Combine(Support.NewDir(), "sub", "file.bin");
+                // A leftover temp file from an earlier run is not part of the new download.
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllBytes(file + ".bak", new byte[] { 1, 2, 3 });
                 NewC.DownFile(server.Url + "file.bin", file);
                 Assert.Equal(payload, File.ReadAllBytes(file));
                 Assert.False(File.Exists(file + ".bak"));
