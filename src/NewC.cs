@@ -84,11 +84,11 @@ namespace Common
             }
         }
 
-        private static string RestSharpClient(dynamic url, dynamic p, string z = "")
+        private static string RestSharpClient(string url, string cookie, string userAgent = "")
         {
             var client = new RestClient(url)
             {
-                UserAgent = z != "" ? z : PublicConfig.HTTP_UserAgent,
+                UserAgent = userAgent != "" ? userAgent : PublicConfig.HTTP_UserAgent,
                 ReadWriteTimeout = 15000,
                 Timeout = 15000
             };
@@ -101,10 +101,10 @@ namespace Common
             request.AddHeader("X-Placeholder", "placeholder");
             request.AddHeader("Cookie", requestUrl);
 
-            if (!p.Equals(""))
+            if (!cookie.Equals(""))
             {
                 //处理cookie向服务器发送多余的参数
-                var cookies = ((string) p).Split(';');
+                var cookies = cookie.Split(';');
                 foreach (var cookieItem in cookies)
                     try
                     {
@@ -126,22 +126,22 @@ namespace Common
         ///     用POST模式用RestSharp发送HTTP请求
         /// </summary>
         /// <param name="url"></param>
-        /// <param name="p"></param>
-        /// <param name="z"></param>
+        /// <param name="postData"></param>
+        /// <param name="cookie"></param>
         /// <returns></returns>
-        private static string RestSharpClient_POST(dynamic url, dynamic p, dynamic z)
+        private static string RestSharpClient_POST(string url, string postData, string cookie)
         {
             var client = new RestClient(url);
             var request = new RestRequest(Method.POST);
 
-            request.AddParameter("application/x-www-form-urlencoded", p, ParameterType.RequestBody);
+            request.AddParameter("application/x-www-form-urlencoded", postData, ParameterType.RequestBody);
 
-            var cookies = ((string) z).Split(';');
+            var cookies = cookie.Split(';');
             foreach (var cookieItem in cookies)
                 try
                 {
                     var cks = cookieItem.Trim().Split('=');
-                    request.AddCookie(((string) cks[0].Trim()), ((string) cks[1].Trim()));
+                    request.AddCookie(cks[0].Trim(), cks[1].Trim());
                 }
                 catch
                 {
@@ -322,11 +322,11 @@ namespace Common
         /// </summary>
         /// <param name="str"></param>
         /// <returns></returns>
-        private static string EncryptForMd5(dynamic str)
+        private static string EncryptForMd5(string str)
         {
-            var bytes = Encoding.GetEncoding("gb2312").GetBytes((string) str);
+            var bytes = Encoding.GetEncoding("gb2312").GetBytes(str);
             var md5 = new MD5CryptoServiceProvider();
-            bytes = (byte[]) md5.ComputeHash(bytes);
+            bytes = md5.ComputeHash(bytes);
             var hash = bytes.Aggregate(string.Empty, (current, t) => current + t.ToString("x2"));
             return hash;
         }
