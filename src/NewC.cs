@@ -51,8 +51,7 @@ namespace Common
             }
             catch (Exception ex)
             {
-                var exMsg = ex.ToString();
-                return retError ? "[E01-NewC]" + exMsg : string.Empty;
+                return retError ? "[E01-NewC]" + ex : string.Empty;
             }
             finally
             {
@@ -77,9 +76,8 @@ namespace Common
             {
                 return RestSharpClient_POST(url, PostData, Cookie);
             }
-            catch (Exception ext)
+            catch (Exception ex)
             {
-                string ex = ext.ToString();
                 return retError ? "[E01-NewC]" + ex : "";
             }
         }
@@ -173,10 +171,9 @@ namespace Common
                     wei = "!°";
                 }
                 shuju = "¡&" + shuju + "!°";
-                string q;
                 shuju = shuju.Substring(shuju.IndexOf(tou, StringComparison.Ordinal),
                     shuju.Length - shuju.IndexOf(tou, StringComparison.Ordinal));
-                q = shuju.Substring(0, shuju.IndexOf(wei, StringComparison.Ordinal) + weiyi + wei.Length);
+                var q = shuju.Substring(0, shuju.IndexOf(wei, StringComparison.Ordinal) + weiyi + wei.Length);
 
                 if (!pd)
                 {
@@ -185,8 +182,7 @@ namespace Common
                         : q.Replace(wei, "").Replace(tou, "").Trim();
                 }
 
-                var o = q.Replace("!°", "").Replace("¡&", "");
-                return o;
+                return q.Replace("!°", "").Replace("¡&", "");
             }
             catch
             {
@@ -225,8 +221,7 @@ namespace Common
                         ? o.Replace(wei, "").Replace(tou, "").Trim()
                         : o.Replace(tou, "").Replace(wei, "").Trim());
                 }
-                o = (o.Replace("!°", "")).Replace("¡&", "");
-                return o;
+                return o.Replace("!°", "").Replace("¡&", "");
             }
             catch
             {
@@ -242,8 +237,7 @@ namespace Common
         public static int ConvertDateTimeInt(DateTime time)
         {
             var startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-            var t = (time - startTime).TotalSeconds;
-            return ((int) t);
+            return (int)(time - startTime).TotalSeconds;
         }
 
         /// <summary>
@@ -266,15 +260,13 @@ namespace Common
         /// <returns></returns>
         public static int GetVer(string FilePath)
         {
-            string sVer;
-
             try
             {
                 // 获取文件信息
                 var myFile = FileVersionInfo.GetVersionInfo(FilePath);
 
-                sVer = $"{myFile.FileMajorPart}.{myFile.FileMinorPart}";
-                return (Convert.ToInt32(sVer.Replace(".", "")));
+                var sVer = $"{myFile.FileMajorPart}.{myFile.FileMinorPart}";
+                return Convert.ToInt32(sVer.Replace(".", ""));
             }
             catch
             {
@@ -367,17 +359,16 @@ namespace Common
             {
                 try
                 {
-                    string tempPath = Application.StartupPath + "\\Log";
+                    string logDir = Application.StartupPath + "\\Log";
 
-                    if (!Directory.Exists(tempPath))
+                    if (!Directory.Exists(logDir))
                     {
-                        Directory.CreateDirectory(tempPath);
+                        Directory.CreateDirectory(logDir);
                     }
 
-                    string tempPath1 =
-                        $@"{tempPath}\{String.Format("{0}({1})_{2}.txt", Av, Type, P)}";
+                    string logFilePath = $@"{logDir}\{Av}({Type})_{P}.txt";
 
-                    File.AppendAllText(tempPath1,
+                    File.AppendAllText(logFilePath,
                         $"{Environment.NewLine}[{DateTime.Now}]{Data}");
                     break;
 
@@ -404,7 +395,7 @@ namespace Common
             {
                 Stream reader = null;
                 byte[] buffer;
-                var responseStream = 0;
+                var readLength = 0;
                 try
                 {
                     //打开远程文件
@@ -426,9 +417,9 @@ namespace Common
                             //读取文件流，并将其转化成byte[]    
                             buffer = new byte[10240];
 
-                            while (reader != null && ((responseStream = reader.Read(buffer, 0, 10240)) > 0))
+                            while (reader != null && ((readLength = reader.Read(buffer, 0, buffer.Length)) > 0))
                             {
-                                contentRaw.Write(buffer, 0, responseStream);
+                                contentRaw.Write(buffer, 0, readLength);
                             }
                         }
                         webRes.Close();
@@ -486,8 +477,7 @@ namespace Common
                 myReq.AllowAutoRedirect = false;
                 using (var HttpWResp = myReq.GetResponse())
                 {
-                    var nowUrl = HttpWResp.Headers["Location"];
-                    return nowUrl ?? string.Empty;
+                    return HttpWResp.Headers["Location"] ?? string.Empty;
                 }
             }
             catch
@@ -505,18 +495,8 @@ namespace Common
         /// <returns>加密后的byte数组</returns>
         public static byte[] MakeMD5(byte[] original)
         {
-            MD5CryptoServiceProvider hashmd5 = null;
-            byte[] keyhash;
-            try
-            {
-                hashmd5 = new MD5CryptoServiceProvider();
-                keyhash = hashmd5.ComputeHash(original);
-            }
-            finally
-            {
-                hashmd5 = null;
-            }
-            return keyhash;
+            var hashmd5 = new MD5CryptoServiceProvider();
+            return hashmd5.ComputeHash(original);
         }
 
         /// <summary>
@@ -628,7 +608,7 @@ namespace Common
             {
                 var src = Encoding.Default.GetBytes(original);
                 var key1 = Encoding.Default.GetBytes(key);
-                return (Convert.ToBase64String(Encrypt(src, key1)));
+                return Convert.ToBase64String(Encrypt(src, key1));
             }
             catch (Exception e)
             {
@@ -650,7 +630,7 @@ namespace Common
             {
                 var src = Convert.FromBase64String(encrypted);
                 var key1 = Encoding.Default.GetBytes(key);
-                return (encoding.GetString(Decrypt(src, key1)));
+                return encoding.GetString(Decrypt(src, key1));
             }
             catch
             {
@@ -668,7 +648,6 @@ namespace Common
         /// <returns>格式化后的长度，以  Bytes,Kb,Mb,Gb为单位</returns>
         public static string FormatSize(double len)
         {
-            var size = "";
             var units = new string[] {"Bytes", "KBs", "MBs", "GBs"};
             var i = 0;
             while (len >= 1024 && i + 1 < units.Length)
@@ -676,8 +655,7 @@ namespace Common
                 i++;
                 len /= 1024;
             }
-            size = $"{len} {units[i]}";
-            return size;
+            return $"{len} {units[i]}";
         }
 
         #endregion
@@ -698,9 +676,7 @@ namespace Common
                 @"–", "丨", "？", ",", "、", "，", "!", ".", @"。", "》", "《"
             };
             Name = Filters.Aggregate(Name, (current, s) => current.Replace(s, ""));
-            var sNewFileName = Name;
-            sNewFileName = HttpUtility.HtmlDecode(sNewFileName);
-            return sNewFileName;
+            return HttpUtility.HtmlDecode(Name);
         }
 
         #endregion
@@ -758,8 +734,6 @@ namespace Common
         /// <returns>文件大小</returns>
         public static long GetFileLength(string Url)
         {
-            HttpWebRequest http;
-            WebResponse response;
             try
             {
                 var uri = new Uri(Url);
@@ -769,14 +743,14 @@ namespace Common
                 {
                     return FileLengthCache[uri.LocalPath];
                 }
-                http = (HttpWebRequest) WebRequest.Create(Url);
+                var http = (HttpWebRequest) WebRequest.Create(Url);
                 http.Referer = "";
                 http.Headers.Add("Accept-Language", PublicConfig.Accept_Language);
                 http.UserAgent = PublicConfig.HTTP_UserAgent;
                 http.Timeout = 5000;
                 http.ReadWriteTimeout = 5000;
 
-                response = http.GetResponse();
+                var response = http.GetResponse();
 
                 var outSize = response.ContentLength;
                 http.Abort();
@@ -830,9 +804,7 @@ namespace Common
         public static bool FfmpegIsReady()
         {
             var fileMd5 = GetMD5HashFromFile(PublicConfig.FFMPEGFilePath).ToUpper();
-            var isReady = File.Exists(PublicConfig.FFMPEGFilePath) && (fileMd5 == string.Empty || fileMd5 == PublicConfig.FFMPEGFileMD5.ToUpper());
-            
-            return isReady;
+            return File.Exists(PublicConfig.FFMPEGFilePath) && (fileMd5 == string.Empty || fileMd5 == PublicConfig.FFMPEGFileMD5.ToUpper());
         }
 
         #endregion
@@ -943,9 +915,7 @@ namespace Common
         /// <returns></returns>
         public static string GetTempFilePath(BiliPInfo Pinfo)
         {
-            var path =
-                $@"{PublicConfig.TempDir}\{Pinfo.Av}_{Pinfo.Cid}_{Pinfo.P}_{Pinfo.Type.ToString().ToLower()}.bini";
-            return path;
+            return $@"{PublicConfig.TempDir}\{Pinfo.Av}_{Pinfo.Cid}_{Pinfo.P}_{Pinfo.Type.ToString().ToLower()}.bini";
         }
 
         #endregion
@@ -1185,7 +1155,7 @@ namespace Common
                                 // 模型是不同的，需要进行修改。注意：在 TextureBrush 的坐标模型中，原点是图像模型的坐标原点，这与
                                 // Graphics 的坐标模型的原点是不同的；而且 Graphics 的坐标原点是在 Graphics 坐标模型的左上角。
                                 // 所以，在这里需要更改缩放倍数来进行调节。
-                                brush.ScaleTransform((float)(bitmap.Width) / (float)dest.Width, (float)(bitmap.Height) / (float)dest.Height);
+                                brush.ScaleTransform((float)bitmap.Width / dest.Width, (float)bitmap.Height / dest.Height);
 
                                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
@@ -1262,7 +1232,7 @@ namespace Common
                             // 模型是不同的，需要进行修改。注意：在 TextureBrush 的坐标模型中，原点是图像模型的坐标原点，这与
                             // Graphics 的坐标模型的原点是不同的；而且 Graphics 的坐标原点是在 Graphics 坐标模型的左上角。
                             // 所以，在这里需要更改缩放倍数来进行调节。
-                            brush.ScaleTransform((float)(bitmap.Width) / (float)dest.Width, (float)(bitmap.Height) / (float)dest.Height);
+                            brush.ScaleTransform((float)bitmap.Width / dest.Width, (float)bitmap.Height / dest.Height);
 
                             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                             g.FillEllipse(brush, new Rectangle(Point.Empty, size));
@@ -1348,13 +1318,13 @@ namespace Common
         {
             try
             {
-                var tempDir = new FileInfo(filePath);
-                var hasFile = tempDir.Directory == null;
-                var isExists = tempDir.Directory != null && !tempDir.Directory.Exists;
+                var fileInfo = new FileInfo(filePath);
+                var noDirectory = fileInfo.Directory == null;
+                var dirMissing = fileInfo.Directory != null && !fileInfo.Directory.Exists;
 
-                if (!hasFile && isExists)
+                if (!noDirectory && dirMissing)
                 {
-                    tempDir.Directory?.Create();
+                    fileInfo.Directory?.Create();
                 }
             }
             catch
