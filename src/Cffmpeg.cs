@@ -13,9 +13,8 @@ namespace Common
         {
             try
             {
-                string text = filePath + $"_hevc_" + ".mp4";
-                Process process;
-                Process process2 = (process = new Process());
+                string outputPath = filePath + "_hevc_" + ".mp4";
+                Process process = new Process();
                 ProcessStartInfo startInfo = process.StartInfo;
                 startInfo.UseShellExecute = true;
                 startInfo.FileName = PublicConfig.FFMPEGFilePath;
@@ -24,16 +23,16 @@ namespace Common
                     "-i \"",
                     filePath,
                     "\"  -c:v libx264 -c:a aac -movflags +faststart \"",
-                    text,
+                    outputPath,
                     "\""
                 });
                 startInfo.ErrorDialog = false;
                 startInfo.CreateNoWindow = false;
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                process2.Start();
-                process2.WaitForExit();
-                int exitCode = process2.ExitCode;
-                process2.Close();
+                process.Start();
+                process.WaitForExit();
+                int exitCode = process.ExitCode;
+                process.Close();
                 // 转换失败时保留原文件
                 if (exitCode != 0)
                 {
@@ -42,7 +41,7 @@ namespace Common
                 Thread.Sleep(2000);
                 File.Delete(filePath);
                 Thread.Sleep(1000);
-                File.Move(text, filePath);
+                File.Move(outputPath, filePath);
             }
             catch
             {

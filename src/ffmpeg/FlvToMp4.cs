@@ -74,13 +74,13 @@ namespace Common.ffmpeg
                         MatchCollection matchs = Regex.Matches(output.ToLower(), @"duration: (\d{2}:\d{2}:\d{2}\.\d{2})");
                         if (matchs.Count > 0)
                         {
-                            totaltime = ToDateTimeTime(matchs[0].Groups[1].Value);
+                            totaltime = TimeToSeconds(matchs[0].Groups[1].Value);
                         }
                         matchs = Regex.Matches(output.ToLower(), @"time=(\d{2}:\d{2}:\d{2}\.\d{2})");
                         if (matchs.Count > 0)
                         {
-                            long currentTime = ToDateTimeTime(matchs[0].Groups[1].Value);
-                            progress = (float)currentTime / (float)totaltime * 100;
+                            long currentTime = TimeToSeconds(matchs[0].Groups[1].Value);
+                            progress = (float)currentTime / totaltime * 100;
                             progressStr = string.Format("{0}/{1}({2})", currentTime, totaltime, progress);
                             if (matchs[0].ToString().Contains("duration:"))
                             {
@@ -116,14 +116,10 @@ namespace Common.ffmpeg
             isExit = true;
         }
 
-        static long ToDateTimeTime(string v)
+        static long TimeToSeconds(string v)
         {
-            DateTime StartTime;
-            long timespan;
-            v = "1970-01-01 " + v;
-            StartTime = Convert.ToDateTime(v);
-            timespan = Common.NewC.ConvertDateTimeInt(StartTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(StartTime)));
-            return timespan;
+            DateTime StartTime = Convert.ToDateTime("1970-01-01 " + v);
+            return Common.NewC.ConvertDateTimeInt(StartTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(StartTime)));
         }
     }
 }

@@ -143,13 +143,12 @@ namespace Common.ffmpeg
                     {
                         // 已经下载的进度
                         _lastProgress = TimeToSeconds(mc2[0].Groups[1].Value);
-                        this.progress = (float)(_lastProgress) / (float)tmpDuration * 100f;
+                        this.progress = (float)_lastProgress / tmpDuration * 100f;
 
                         progressStr = string.Format("耗时:{0}/总时间:{1}进度:{2}", _lastProgress, tmpDuration, progress);
 
                         // 结束
-                        bool isOver = mc2[0].ToString().Contains("00:00:00.00");
-                        if (isOver)
+                        if (mc2[0].ToString().Contains("00:00:00.00"))
                         {
                             changeFile();
                         }

@@ -41,16 +41,12 @@ namespace Common.ffmpeg {
     
         //开始执行提取任务
         public void Start() {
-            Thread readerLogThr = new Thread(GenMp3FileHandle);
-            readerLogThr.IsBackground = true;
-            readerLogThr.Start();
+            Thread genMp3Thr = new Thread(GenMp3FileHandle);
+            genMp3Thr.IsBackground = true;
+            genMp3Thr.Start();
         }
         //提取视频音频线程
         private void GenMp3FileHandle() {
-        long totalSize = 0;
-
-        bool isPass = false;
-
         NewC.CheckDownloadDir(_saveFilePath);
         try {
             _readerLogProcess.StartInfo.FileName = _ffmpegFilePath;
@@ -70,10 +66,9 @@ namespace Common.ffmpeg {
             bool isExitOk = _readerLogProcess.ExitCode == 0;    //ffmpeg是否正常退出
             _readerLogProcess.Close();
 
-            totalSize = 0;
-            isPass = CheckOutputFile(out totalSize) && isExitOk;
+            bool isPass = CheckOutputFile(out long audioTimeCount) && isExitOk;
             if (!isPass) {
-                errStr = Language.GetMsg("50138").Replace("{0}", _videoTimeCount.ToString()).Replace("{1}", totalSize.ToString());
+                errStr = Language.GetMsg("50138").Replace("{0}", _videoTimeCount.ToString()).Replace("{1}", audioTimeCount.ToString());
                 isError = true;
                 isComplete = true;
             } else {
@@ -83,13 +78,12 @@ namespace Common.ffmpeg {
         } catch (Exception ex) {
             isError = true;
             isComplete = true;
-            errStr = ex.Message.ToString();
+            errStr = ex.Message;
         }
         }
 
         //读取ffmpeg输出日志，计算进度
         private void ReadErrorLog() {
-            bool isReadLine = false;
             MatchCollection mc = null;
             long timeCount = 0;
 
@@ -97,14 +91,13 @@ namespace Common.ffmpeg {
                 try {
                     string OutStr = _readerLogProcess.StandardError.ReadLine();
                     mc = Regex.Matches(OutStr.ToLower(), "duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
-                    isReadLine = mc.Count > 0;
-                    if (isReadLine) {
+                    if (mc.Count > 0) {
                         _videoTimeCount = GetTime(mc[0].Groups[1].Value);
                     }
                     mc = Regex.Matches(OutStr.ToLower(), "time=(\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
                     if (mc.Count > 0) {
                         timeCount = GetTime(mc[0].Groups[1].Value);
-                        progress = ((float)timeCount / (float)_videoTimeCount) * 100;
+                        progress = ((float)timeCount / _videoTimeCount) * 100;
                         progressStr = string.Format("0:{0} 1:{1} {2}%", timeCount, _videoTimeCount, progress);
                     }
                 } catch {
@@ -115,11 +108,11 @@ namespace Common.ffmpeg {
 
         //检查生成的音频时长是否达到视频时长的70%
         private bool CheckOutputFile(out long timeCount) {
-            timeCount = GetVideoTimeCount();
+            timeCount = GetAudioTimeCount();
             if (timeCount <= 0 || _videoTimeCount <= 0) {
                 return true;
             }
-            return ((float)timeCount / (float)_videoTimeCount) * 100 >= 70;
+            return ((float)timeCount / _videoTimeCount) * 100 >= 70;
         }
 
         #endregion
@@ -129,8 +122,8 @@ namespace Common.ffmpeg {
         /// <summary>
         ///  获取生成的音频文件总时长
         /// </summary>
-        private long GetVideoTimeCount() {
-        string duration = null;
+        private long GetAudioTimeCount() {
+        string output = null;
         MatchCollection mc = null;
 
         try {
@@ -143,9 +136,9 @@ namespace Common.ffmpeg {
             probeProcess.StartInfo.RedirectStandardError = true;
             probeProcess.Start();
             probeProcess.WaitForExit();
-            duration = probeProcess.StandardError.ReadToEnd();
+            output = probeProcess.StandardError.ReadToEnd();
             }
-            mc = Regex.Matches(duration.ToLower(), "duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
+            mc = Regex.Matches(output.ToLower(), "duration: (\\d\\d:\\d\\d:\\d\\d.\\d\\d)");
             if (mc.Count > 0) {
             return GetTime(mc[0].Groups[1].Value);
             }
@@ -157,9 +150,8 @@ namespace Common.ffmpeg {
         }
         #endregion
         private long GetTime(string str) {
-        DateTime dide = Convert.ToDateTime("1970-01-01 " + str);
-        long dideTimeLong = NewC.ConvertDateTimeInt(dide.Add(TimeZone.CurrentTimeZone.GetUtcOffset(dide)));
-        return dideTimeLong;
+        DateTime time = Convert.ToDateTime("1970-01-01 " + str);
+        return NewC.ConvertDateTimeInt(time.Add(TimeZone.CurrentTimeZone.GetUtcOffset(time)));
         }
     }
 }

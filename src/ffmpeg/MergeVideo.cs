@@ -57,12 +57,12 @@ namespace Common.ffmpeg
             length /= 1024;
         }
 
-        private string GetMergeFile(List<string> o)
+        private string GetMergeFile(List<string> fileList)
         {
             StringBuilder txt = new StringBuilder();
-            foreach (string p in o)
+            foreach (string file in fileList)
             {
-                txt.Append("file '" + p.Replace("'", "'\\''") + "'" + Environment.NewLine);
+                txt.Append("file '" + file.Replace("'", "'\\''") + "'" + Environment.NewLine);
             }
             return txt.ToString();
         }
@@ -129,8 +129,7 @@ namespace Common.ffmpeg
                     string txt = "";
                     for (int j = 0; j < files.Count; j++)
                     {
-                        string p = files[j];
-                        txt += " -i \"" + p + "\"";
+                        txt += " -i \"" + files[j] + "\"";
                     }
                     txt += " -y -c:v copy -c:a copy \"" + saveTmpFilePath + "\"";
                     process.StartInfo.FileName = FFMpegFilePath;/*文件名*/
@@ -186,7 +185,7 @@ namespace Common.ffmpeg
                     if (mc.Count > 0)
                     {
                         long size = Convert.ToInt64(mc[0].Groups[1].Value);
-                        progress = (float)size / (float)length * 100;
+                        progress = (float)size / length * 100;
                         if (progress > 100)
                         {
                             progress = 100;
