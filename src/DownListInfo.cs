@@ -57,8 +57,7 @@ namespace Common
             lock (thisLock)
             {
                 int index = _DownListInfoList.FindIndex(o => JsonToDictionary.ObjectToJson(o.Pinfo) == JsonToDictionary.ObjectToJson(Info.Pinfo));
-                bool flag = index >= 0;
-                if (flag)
+                if (index >= 0)
                 {
                     _DownListInfoList[index] = Info;
                 }
@@ -81,8 +80,7 @@ namespace Common
                 try
                 {
                 int index = _DownListInfoList.FindIndex(o => JsonToDictionary.ObjectToJson(o.Pinfo) == JsonToDictionary.ObjectToJson(Info.Pinfo));
-                bool flag = index < 0;
-                    if (flag)
+                    if (index < 0)
                     {
                         return;
                     }

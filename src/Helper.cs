@@ -40,16 +40,16 @@ namespace Common
         {
             try
             {
-                Process DanMaKu2AssPorc = new Process();
-                DanMaKu2AssPorc.StartInfo.FileName = PublicConfig.Danmu2AssFilePath;
-                DanMaKu2AssPorc.StartInfo.Arguments = PublicConfig.Play_TimeStampOrg + xmlPath + PublicConfig.Play_TimeStampOrgConfig;
-                DanMaKu2AssPorc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                Process DanMaKu2AssProc = new Process();
+                DanMaKu2AssProc.StartInfo.FileName = PublicConfig.Danmu2AssFilePath;
+                DanMaKu2AssProc.StartInfo.Arguments = PublicConfig.Play_TimeStampOrg + xmlPath + PublicConfig.Play_TimeStampOrgConfig;
+                DanMaKu2AssProc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 
-                DanMaKu2AssPorc.Start();
+                DanMaKu2AssProc.Start();
                 // Blocks the calling thread until the converter exits, so DownloadXmlFile returns
                 // only after conversion ends.
-                DanMaKu2AssPorc.WaitForExit();
-                DanMaKu2AssPorc.Close();
+                DanMaKu2AssProc.WaitForExit();
+                DanMaKu2AssProc.Close();
             }
             catch
             {

@@ -15,7 +15,7 @@ namespace Common
         static Dictionary<string, string> Zh_tw;
         static Dictionary<string, Dictionary<string, string>> Language_Dictionary;
 
-        static bool Resource = false;
+        static bool NeedLoadPack = false;
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static Language()
@@ -35,7 +35,7 @@ namespace Common
                 { GetString(434),Ja_jp}
             };
 
-            Resource = true;
+            NeedLoadPack = true;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -44,9 +44,7 @@ namespace Common
             string v = "";
             try
             {
-                bool HasConfig = Resource;
-
-                if (HasConfig)
+                if (NeedLoadPack)
                 {
                     LoadLanguagePack();
                 }
@@ -78,7 +76,7 @@ namespace Common
         {
             try
             {
-                Resource = false;
+                NeedLoadPack = false;
                 if (File.Exists(PublicConfig.LanguageSaveFile))
                 {
                     PublicConfig.Language = File.ReadAllText(PublicConfig.LanguageSaveFile, Encoding.UTF8);
@@ -102,10 +100,10 @@ namespace Common
                     {
                         string Language = file.Name.Replace(file.Extension, "").ToLower();
 
-                        var temp = File.ReadAllText(file.FullName, Encoding.UTF8);
+                        var json = File.ReadAllText(file.FullName, Encoding.UTF8);
                         if (Language_Dictionary.ContainsKey(Language))
                         {
-                            Dictionary<string, string> ldir = JsonToDictionary.JsonToObject<Dictionary<string, string>>(temp);
+                            Dictionary<string, string> ldir = JsonToDictionary.JsonToObject<Dictionary<string, string>>(json);
                             foreach (string key in ldir.Keys)
                             {
                                 if (Language_Dictionary[Language].ContainsKey(key))
@@ -116,7 +114,7 @@ namespace Common
                         }
                         else
                         {
-                            Language_Dictionary.Add(Language, JsonToDictionary.JsonToObject<Dictionary<string, string>>(temp));
+                            Language_Dictionary.Add(Language, JsonToDictionary.JsonToObject<Dictionary<string, string>>(json));
                         }
                     }
                     catch
