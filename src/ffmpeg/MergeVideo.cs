@@ -71,19 +71,19 @@ namespace Common.ffmpeg
         {
             if (!videoAndAudio)
             {
-                Thread thread = new Thread(Step1);
+                Thread thread = new Thread(MergeParts);
                 thread.IsBackground = true;
                 thread.Start();
             }
             else
             {
-                Thread thread = new Thread(Step2);
+                Thread thread = new Thread(MergeVideoAndAudio);
                 thread.IsBackground = true;
                 thread.Start();
             }
         }
 
-        private void Step1()
+        private void MergeParts()
         {
             NewC.CheckDownloadDir(saveFilePath);
             try
@@ -118,7 +118,7 @@ namespace Common.ffmpeg
         }
 
         // -i video.mp4 -i audio.aac -c:v copy -c:a copy video_and_audio.mp4
-        private void Step2()
+        private void MergeVideoAndAudio()
         {
             int i = 0;
             while (true)

@@ -226,5 +226,17 @@ namespace Common.Tests
             Assert.Equal(5, NewC.GetDicValue(dic, "k"));
             Assert.Equal("", NewC.GetDicValue(dic, "missing"));
         }
+
+        [Fact]
+        public void GetDirLength_SumsEveryFileBelowTheFolder()
+        {
+            string dir = Support.NewDir();
+            Directory.CreateDirectory(Path.Combine(dir, "a", "b"));
+            File.WriteAllBytes(Path.Combine(dir, "top.bin"), new byte[100]);
+            File.WriteAllBytes(Path.Combine(dir, "a", "mid.bin"), new byte[20]);
+            File.WriteAllBytes(Path.Combine(dir, "a", "b", "deep.bin"), new byte[3]);
+
+            Assert.Equal(123, NewC.GetDirLength(dir));
+        }
     }
 }

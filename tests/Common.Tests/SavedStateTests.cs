@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -67,6 +68,24 @@ namespace Common.Tests
         {
             Assert.Equal(lang.Zh_cn.Default["50138"], Language.GetMsg("50138"));
             Assert.Equal("", Language.GetMsg("no-such-key"));
+        }
+
+        [Fact]
+        public void BilibiliCookie_IsSavedEncrypted()
+        {
+            const string cookie = "SESSDATA=abc123; bili_jct=xyz";
+
+            PublicConfig.BilibiliCookie = cookie;
+
+            string saved = File.ReadAllText(PublicConfig.BilibiliCookieFilePath, Encoding.UTF8);
+            Assert.NotEqual(cookie, saved);
+            Assert.DoesNotContain("abc123", saved);
+            Assert.Equal(0, Convert.FromBase64String(saved).Length % 16);
+
+            // A later start: nothing is kept in memory, only the file is left.
+            PublicConfig.BilibiliCookie = "";
+            File.WriteAllText(PublicConfig.BilibiliCookieFilePath, saved, Encoding.UTF8);
+            Assert.Equal(cookie, PublicConfig.BilibiliCookie);
         }
     }
 }
